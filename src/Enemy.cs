@@ -2,6 +2,15 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum EnemyState
+{
+	Moving,
+	Idle,
+	Climbing,
+	Stopped,
+	Dead
+}
+
 public class Enemy : GenerableObject
 {
 	// -------------------------------------
@@ -383,7 +392,7 @@ public class Enemy : GenerableObject
 
         if (isBoss) { SoundManager.Instance.BackToMainMusic(5); }
 
-        ScoreManager.Instance.UpdateScore(isBoss ? ScoreType.FullBossBonus : ScoreType.EnemyScore, 1); 
+        ScoreManager.Instance.UpdateScore(isBoss ? ScoreType.BossesKilled : ScoreType.MinionsKilled, 1); 
     }
 
 	private void DownDead()

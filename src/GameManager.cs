@@ -3,6 +3,17 @@ using UnityEngine.Analytics;
 using UnityEngine.Advertisements;
 using UnityEngine.Events;
 
+public enum GameState
+{
+	MainMenu,
+	Options,
+	StartingGame,
+	InTutorial,
+	InGame,
+	Stopped,
+	GameOver
+}
+
 public class GameManager : MonoBehaviour {
 	static GameManager instance = null;
 	public static GameManager Instance {get { return instance; }}

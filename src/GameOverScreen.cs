@@ -210,19 +210,19 @@ public class GameOverScreen : MonoBehaviour
         int killed = Enemy.minionsKilledAllTime;
         if (!minions3Achievement)
         {
-            SocialManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_KILLED_5000_MINIONS", killed / 5000f * 100);
+            SocialManager.Instance.UnlockAchievement(Achievements.Minions_3, killed / 5000f * 100);
             if (killed >= 5000)
                 minions3Achievement = true;
         }
         if (!minions2Achievement)
         {
-            SocialManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_KILLED_3000_MINIONS", killed / 3000f * 100);
+            SocialManager.Instance.UnlockAchievement(Achievements.Minions_2, killed / 3000f * 100);
             if (killed >= 3000)
                 minions2Achievement = true;
         }
         if (!minions1Achievement)
         {
-            SocialManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_KILLED_500_MINIONS", killed / 500f * 100);
+            SocialManager.Instance.UnlockAchievement(Achievements.Minions_1, killed / 500f * 100);
             if (killed >= 500)
                 minions1Achievement = true;
         }
@@ -231,7 +231,7 @@ public class GameOverScreen : MonoBehaviour
         killed = Enemy.bossesKilledAllTime;
         if (!bosses1Achievement)
         {
-            SocialManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_KILLED_50_BOSSES", killed / 50f * 100);
+            SocialManager.Instance.UnlockAchievement(Achievements.Slain_Bosses, killed / 50f * 100);
             if (killed >= 50)
                 bosses1Achievement = true;
         }
@@ -239,7 +239,7 @@ public class GameOverScreen : MonoBehaviour
         killed = Enemy.bossesKilledThisGame;
         if (!bosses2Achievement)
         {
-            SocialManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_KILLED_3_BOSSES", killed / 3f * 100);
+            SocialManager.Instance.UnlockAchievement(Achievements.Each_Boss, killed / 3f * 100);
             if (killed >= 3)
                 bosses2Achievement = true;
         }

@@ -300,7 +300,7 @@ public class Player : MonoBehaviour {
 
 				if (!firstStepAchievement)
 				{
-					SocialManager.Instance.UnlockAchievement("ACHIEVEMENT_STEP_ID", 100);
+					SocialManager.Instance.UnlockAchievement(Achievements.Take_Off, 100);
 					firstStepAchievement = true;
 				}
             }

@@ -141,11 +141,11 @@ public class ScoreManager : MonoBehaviour {
             }
         }
         // Indices 0, 1 and 2 follow the ScoreType order: minions, bosses, time.
-        SocialManager.Instance.SendScore(currentScores[0], "LEADERBOARD_MINIONS_ID");
+        SocialManager.Instance.SendScore(currentScores[0], Leaderboards.Minions);
         // The time leaderboard receives seconds times 1000, and LoadData divides the time best by
         // 1000 to bring such a value back to seconds.
-        SocialManager.Instance.SendScore(currentScores[2] * 1000f, "LEADERBOARD_TIME_ID");
-        SocialManager.Instance.SendScore(currentScores[1], "LEADERBOARD_BOSSES_ID");
+        SocialManager.Instance.SendScore(currentScores[2] * 1000f, Leaderboards.Time);
+        SocialManager.Instance.SendScore(currentScores[1], Leaderboards.Bosses);
 
         // Best scores are written after the comparison so the new records persist locally and
         // through SaveManager.
@@ -247,17 +247,17 @@ public class ScoreManager : MonoBehaviour {
                 // Only one resist tier unlocks per poll; at 300 s with none unlocked, tiers 2 and
                 // 1 follow on the next two polls, 10 seconds later.
                 if (tempTime >= 300.0f && !resist3Achievement) {
-                    SocialManager.Instance.UnlockAchievement("ACHIEVEMENT_RESIST_3_ID", 100);
+                    SocialManager.Instance.UnlockAchievement(Achievements.Resist_3, 100);
                     resist3Achievement = true;
                 }
                 else if (tempTime >= 180.0f && !resist2Achievement)
                 {
-                    SocialManager.Instance.UnlockAchievement("ACHIEVEMENT_RESIST_2_ID", 100);
+                    SocialManager.Instance.UnlockAchievement(Achievements.Resist_2, 100);
                     resist2Achievement = true;
                 }
                 else if (tempTime >= 60.0f && !resist1Achievement)
                 {
-                    SocialManager.Instance.UnlockAchievement("ACHIEVEMENT_RESIST_1_ID", 100);
+                    SocialManager.Instance.UnlockAchievement(Achievements.Resist_1, 100);
                     resist1Achievement = true;
                 }
 
@@ -266,17 +266,17 @@ public class ScoreManager : MonoBehaviour {
                 tempTime = player.timeFlying;
                 if (tempTime >= 30.0f && !fly3Achievement)
                 {
-                    SocialManager.Instance.UnlockAchievement("ACHIEVEMENT_FLY_3_ID", 100);
+                    SocialManager.Instance.UnlockAchievement(Achievements.Fly_3, 100);
                     fly3Achievement = true;
                 }
                 else if (tempTime >= 20.0f && !fly2Achievement)
                 {
-                    SocialManager.Instance.UnlockAchievement("ACHIEVEMENT_FLY_2_ID", 100);
+                    SocialManager.Instance.UnlockAchievement(Achievements.Fly_2, 100);
                     fly2Achievement = true;
                 }
                 else if (tempTime >= 10.0f && !fly1Achievement)
                 {
-                    SocialManager.Instance.UnlockAchievement("ACHIEVEMENT_FLY_1_ID", 100);
+                    SocialManager.Instance.UnlockAchievement(Achievements.Fly_1, 100);
                     fly1Achievement = true;
                 }
 
@@ -286,7 +286,7 @@ public class ScoreManager : MonoBehaviour {
                 // most once per ScoreManager.
                 if (starsTemp >= 25 && !starsAchievement)
                 {
-                    SocialManager.Instance.UnlockAchievement("ACHIEVEMENT_STARS_ID", 100);
+                    SocialManager.Instance.UnlockAchievement(Achievements.Save_Stars, 100);
                     starsAchievement = true;
                 }
             }

@@ -2,6 +2,16 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
+public enum StarState
+{
+    InSpace,
+    Collected,
+    InMoon,
+    Shooted,
+    Exploding,
+    Destroyed
+}
+
 /// <summary>
 /// Pooled star that drifts in space, is picked up by the player, orbits the moon and can be thrown
 /// at enemies; Initialize resets it for reuse from the pool.

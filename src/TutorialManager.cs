@@ -3,6 +3,16 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Analytics;
 
+public enum TutorialState
+{
+    Hide,
+    Idle,
+    Speaking,
+    Smiling,
+    Surprise,
+    Angry
+}
+
 /// <summary>
 /// Singleton that drives the 19 tutorial steps; each step either waits for a click after its text
 /// or waits for a gameplay goal.
