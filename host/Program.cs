@@ -224,7 +224,7 @@ namespace GameHost
                     GameObject panel = canvas.transform.GetChild(i).gameObject;
                     if (panel.activeInHierarchy)
                     {
-                        IEnumerable<string> texts = panel.GetComponentsInChildren<Text>().Where(t => t.text.Length > 0 && t.text != t.transform.parent.name && t.canvasRenderer.GetAlpha() > 0)
+                        IEnumerable<string> texts = panel.GetComponentsInChildren<Text>().Where(t => t.enabled && t.text.Length > 0 && t.text != t.transform.parent.name && t.canvasRenderer.GetAlpha() > 0)
                             .Select(t => t.gameObject.name + ": " + t.text);
                         Image image = panel.GetComponent<Image>();
                         string fill = image != null && root == "Logo" ? string.Format(CultureInfo.InvariantCulture, " (filled {0:P0})", image.fillAmount) : "";

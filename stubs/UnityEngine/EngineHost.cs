@@ -99,6 +99,10 @@ namespace UnityEngine
             foreach (GameObject go in objects)
             {
                 go.destroyed = true;
+                foreach (Component c in go.components)
+                {
+                    c.destroyed = true;
+                }
             }
             objects = new List<GameObject>();
             components = new List<Component>();

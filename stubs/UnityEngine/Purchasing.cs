@@ -170,12 +170,22 @@ namespace UnityEngine.Purchasing
 
             public T GetExtension<T>() where T : IStoreExtension { return (T)(object)this; }
 
-            /// <summary>Hands every owned product to the game again, then reports success.</summary>
+            /// <summary>
+            /// Hands every owned product to the game again, then reports success. As the store answers
+            /// apart from the game, an exception in the game's handler is logged and the restore goes on.
+            /// </summary>
             public void RestoreTransactions(Action<bool> callback)
             {
                 foreach (Product product in products.all.Where(p => p.hasReceipt))
                 {
-                    listener.ProcessPurchase(new PurchaseEventArgs(product));
+                    try
+                    {
+                        listener.ProcessPurchase(new PurchaseEventArgs(product));
+                    }
+                    catch (Exception e)
+                    {
+                        EngineHost.LogException(e);
+                    }
                 }
                 callback(true);
             }

@@ -1,0 +1,241 @@
+using System.Linq;
+using GameHost;
+using UnityEngine;
+using Xunit;
+
+public class PlayTests : GameTest
+{
+    /// <summary>Dashes to a star floating in space and waits until it orbits the moon.</summary>
+    static Star CollectAStar(string tap = "rclick ")
+    {
+        Star star = null;
+        for (int i = 0; i < 20 && star == null; i++)
+        {
+            Do("wait 0.5");
+            star = Object.FindObjectsOfType<Star>().FirstOrDefault(s => s.GetState() == StarState.InSpace && s.GetComponent<Collider>().enabled);
+        }
+        if (tap == "rclick ")
+        {
+            Do("rclick " + At(star.transform.position));
+        }
+        else
+        {
+            Do("touch 1 began " + At(star.transform.position), "touch 1 ended " + At(star.transform.position));
+        }
+        Do("wait 3");
+        Assert.Equal(StarState.InMoon, star.GetState());
+        return star;
+    }
+
+    /// <summary>Whether the thrown star explodes within a second and a half.</summary>
+    static bool Explodes(Star star)
+    {
+        for (int i = 0; i < 30; i++)
+        {
+            Do("wait 0.05");
+            if (star.GetState() == StarState.Exploding)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    static Enemy WaitForAnEnemyNearTheMoon(float distance = 5)
+    {
+        for (int i = 0; i < 60; i++)
+        {
+            Enemy enemy = Enemies.FirstOrDefault(e => e.IsAvailable() && (e.transform.position - Scenes.MoonPosition).magnitude < distance);
+            if (enemy != null)
+            {
+                return enemy;
+            }
+            Do("wait 0.5");
+        }
+        return null;
+    }
+
+    [Fact]
+    public void RightClickDashesTowardThePointerAndTheKidFallsLandsWalksBackAndSits()
+    {
+        LaunchGame();
+        Player kid = Find<Player>();
+        Vector3 start = kid.transform.position;
+        Do("rclick " + At(start + new Vector3(6, 0, 0)), "wait 0.2");
+        Assert.Equal(2, Dashes);
+        Assert.Equal(2f / 3, kid.cloak.GetComponent<Renderer>().material.color.r, 3);
+        Assert.True(kid.transform.position.x > start.x + 0.5f);
+        bool onPlanet = false;
+        for (int i = 0; i < 20; i++)
+        {
+            Do("wait 0.5");
+            onPlanet |= KidState == PlayerState.WalkingOnPlanet;
+        }
+        Assert.True(onPlanet);
+        Assert.Equal(PlayerState.SittingOnMoon, KidState);
+        Assert.True((kid.transform.position - Find<Moon>().kidPosition.position).magnitude < 0.2f);
+    }
+
+    [Fact]
+    public void DashesNeverGoPastThreeOrBelowZero()
+    {
+        LaunchGame();
+        Player kid = Find<Player>();
+        kid.IncrementDashCount();
+        Assert.Equal(3, Dashes);
+        Do("rclick 700 300", "rclick 100 300", "rclick 700 300", "rclick 100 300");
+        Assert.Equal(0, Dashes);
+        Assert.Equal(0, kid.cloak.GetComponent<Renderer>().material.color.r);
+        Assert.Equal(2.5f, kid.GetComponent<Rigidbody>().drag);
+    }
+
+    [Fact]
+    public void StarsAreGeneratedPickedUpOrbitTheMoonAndAClickThrowsOneAtTheEnemyUnderThePointer()
+    {
+        LaunchGame();
+        Star star = CollectAStar();
+        Assert.Contains(star, Find<Moon>().collectedStars);
+        Enemy enemy = WaitForAnEnemyNearTheMoon();
+        Do("click " + At(enemy.GetCenterPosition()));
+        Assert.Equal(StarState.Shooted, star.GetState());
+        Assert.Same(enemy, Field<Enemy>(star, "enemyShootTarget"));
+        Assert.True(Explodes(star));
+        Assert.Equal(EnemyState.Dead, enemy.State);
+    }
+
+    [Fact]
+    public void AClickAwayFromEnemiesThrowsAtThePointExplodingOnThePlanetAndHoldingThrowsAtTheEnemyInSight()
+    {
+        LaunchGame();
+        Star first = CollectAStar();
+        CollectAStar();
+        Star third = CollectAStar();
+        Enemy enemy = WaitForAnEnemyNearTheMoon();
+        Vector3 ground = Scenes.OnPlanet(-1.5f, -2);
+        Do("click " + At(ground));
+        Assert.Equal(StarState.Shooted, first.GetState());
+        Assert.Null(Field<Enemy>(first, "enemyShootTarget"));
+        Assert.True(Explodes(first));
+        Do("hold " + At(Scenes.MoonPosition + new Vector3(0, 4, 0)) + " 1");
+        Assert.Same(enemy, Field<Enemy>(third, "enemyShootTarget"));
+    }
+
+    [Fact]
+    public void OnAndroidATapOnAnEnemyThrowsAStarOtherTapsDashAndShootOrMoveTellsATapFromADrag()
+    {
+        LaunchGame("--platform", "Android");
+        Assert.IsType<TouchCursor>(Cursor.Instance);
+        Star star = CollectAStar("touch ");
+        Enemy enemy = WaitForAnEnemyNearTheMoon();
+        Do("touch 2 began " + At(enemy.GetCenterPosition()), "touch 2 ended " + At(enemy.GetCenterPosition()));
+        Assert.Equal(StarState.Shooted, star.GetState());
+        Assert.Same(enemy, Field<Enemy>(star, "enemyShootTarget"));
+        Assert.Contains("dispar", EngineHost.Lines);
+        Do("touch 3 began 100 100", "touch 3 moved 300 100", "touch 3 ended 300 100");
+        Assert.Contains("mover", EngineHost.Lines);
+    }
+
+    [Fact]
+    public void MinionsComeClimbAndHitTheMoonAndKillsCountForTheGameAndAllTime()
+    {
+        LaunchGame();
+        Do("button Immortal", "button Immortal", "wait 40");
+        Assert.True(Enemies.Length >= 4);
+        Assert.True(MoonLife < 100);
+        Assert.Contains(Enemies, e => e.State == EnemyState.Climbing);
+        Enemies.First(e => e.IsAvailable()).ReceiveDamage(1);
+        Assert.Equal(1, Enemy.minionsKilledThisGame);
+        Do("button Pause", "button Stop");
+        Assert.Equal(1, PlayerPrefs.GetInt("minionsKilledAllTime"));
+    }
+
+    [Fact]
+    public void ABossBringsItsMusicPushesNoMoreAtTheMoonCountsAsABossAndItsDeathBringsTheMainMusicBack()
+    {
+        LaunchGame();
+        Do("button Immortal");
+        GameObject.Find("Minion Generator").GetComponent<GenerationConfig>().Stop();
+        AudioSource music = Field<AudioSource>(SoundManager.Instance, "musicSource");
+        AudioClip main = music.clip;
+        Do("wait 62");
+        Enemy boss = Enemies.First(e => e.isBoss);
+        Assert.Equal("Boss Theme", music.clip.name);
+        for (int i = 0; i < 60 && !Field<bool>(boss, "collidingMoon"); i++)
+        {
+            Do("wait 0.5");
+        }
+        Do("wait 1");
+        Vector3 v = boss.GetComponent<Rigidbody>().velocity;
+        Assert.True(new Vector2(v.x, v.z).magnitude < 0.05f);
+        boss.ReceiveDamage(10);
+        Assert.Equal(1, ScoreManager.Instance.currentScores[(int)ScoreType.BossesKilled]);
+        Assert.Equal(0, ScoreManager.Instance.currentScores[(int)ScoreType.MinionsKilled]);
+        Do("wait 6");
+        Assert.Same(main, music.clip);
+        Assert.True(music.isPlaying);
+    }
+
+    [Fact]
+    public void PickingTheSpecialStarRainsStarsThatDamageEveryEnemyTwiceWithNotesAndAnExplosion()
+    {
+        LaunchGame();
+        Do("button Immortal", "wait 45.5");
+        SpecialStar special = Find<SpecialStar>();
+        Do("wait 0.5");
+        Enemy strong = Enemies.First(e => e.IsAvailable());
+        SetField(strong, "currentLife", 10f);
+        Do("rclick " + At(special.transform.position), "wait 0.5");
+        Assert.False(special.gameObject.activeSelf);
+        Assert.Contains(Field<AudioSource[]>(SoundManager.Instance, "efxSource"), s => s.isPlaying && s.clip.name == "Note");
+        Do("wait 2");
+        Assert.True(RainStar.Instance.explosion.activeSelf);
+        Assert.Equal(5f, Field<float>(strong, "currentLife"));
+        Assert.All(Enemies.Where(e => e != strong), e => Assert.Equal(EnemyState.Dead, e.State));
+    }
+
+    [Fact]
+    public void HitsShakeAndWearTheMoonAndAtZeroItExplodesTheKidDiesAndTheGameIsOver()
+    {
+        LaunchGame();
+        Moon moon = Find<Moon>();
+        ShakeShake shake = Camera.main.GetComponent<ShakeShake>();
+        moon.ReceiveDamage(5);
+        Assert.True(shake.shaking);
+        Assert.True(Field<ParticleSystem>(moon, "particleDamageBoos").isPlaying);
+        Do("wait 0.5");
+        Assert.False(shake.shaking);
+        Assert.Equal(Scenes.CameraPosition, Camera.main.transform.position);
+        moon.ReceiveDamage(1);
+        Assert.True(Field<ParticleSystem>(moon, "particleDamageMion").isPlaying);
+        moon.ReceiveDamage(94);
+        Assert.Equal(MoonState.Dead, moon.state);
+        Assert.All(moon.crashedMoon.moonParts, part => Assert.True(part.gameObject.activeSelf));
+        Assert.False(moon.moonModel.activeSelf);
+        Assert.True(shake.shaking);
+        Assert.False(Find<Player>() != null);
+        Assert.Equal(GameState.GameOver, State);
+    }
+
+    [Fact]
+    public void TheMoonsTextureFollowsTheLifeLeftAndImmortalityTurnsDamageOff()
+    {
+        LaunchGame();
+        Moon moon = Find<Moon>();
+        Material material = moon.moonModel.GetComponent<Renderer>().material;
+        Assert.Same(moon.moonTextures[0], material.mainTexture);
+        Assert.Null(material.GetTexture("_BumpMap"));
+        foreach ((float damage, int texture) in new[] { (40f, 1), (30f, 2), (20f, 3) })
+        {
+            moon.ReceiveDamage(damage);
+            Assert.Same(moon.moonTextures[texture], material.mainTexture);
+            Assert.Same(moon.moonNormals[texture - 1], material.GetTexture("_BumpMap"));
+        }
+        Do("button Immortal");
+        moon.ReceiveDamage(50);
+        Assert.Equal(10f, MoonLife);
+        Assert.Equal(Color.red, moon.haloSprite.GetComponent<SpriteRenderer>().color);
+        Do("button Immortal");
+        moon.ReceiveDamage(10);
+        Assert.Equal(MoonState.Dead, moon.state);
+    }
+}
