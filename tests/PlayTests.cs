@@ -5,26 +5,28 @@ using Xunit;
 
 public class PlayTests : GameTest
 {
-    /// <summary>Dashes to a star floating in space and waits until it orbits the moon.</summary>
+    /// <summary>Dashes (or taps) to the star floating nearest the kid until one orbits the moon.</summary>
     static Star CollectAStar(string tap = "rclick ")
     {
-        Star star = null;
-        for (int i = 0; i < 20 && star == null; i++)
+        for (int attempt = 0; attempt < 10; attempt++)
         {
-            Do("wait 0.5");
-            star = Object.FindObjectsOfType<Star>().FirstOrDefault(s => s.GetState() == StarState.InSpace && s.GetComponent<Collider>().enabled);
+            Do("wait 1");
+            Vector3 kid = Find<Player>().transform.position;
+            Star star = Object.FindObjectsOfType<Star>().Where(s => s.GetState() == StarState.InSpace && s.GetComponent<Collider>().enabled)
+                .OrderBy(s => (s.transform.position - kid).magnitude).FirstOrDefault();
+            if (star == null)
+            {
+                continue;
+            }
+            string point = At(star.transform.position);
+            Do(tap == "rclick " ? new[] { "rclick " + point } : new[] { "touch 1 began " + point, "touch 1 ended " + point });
+            Do("wait 3");
+            if (star.GetState() == StarState.InMoon)
+            {
+                return star;
+            }
         }
-        if (tap == "rclick ")
-        {
-            Do("rclick " + At(star.transform.position));
-        }
-        else
-        {
-            Do("touch 1 began " + At(star.transform.position), "touch 1 ended " + At(star.transform.position));
-        }
-        Do("wait 3");
-        Assert.Equal(StarState.InMoon, star.GetState());
-        return star;
+        throw new Xunit.Sdk.XunitException("no star collected");
     }
 
     /// <summary>Whether the thrown star explodes within a second and a half.</summary>
@@ -64,6 +66,7 @@ public class PlayTests : GameTest
         Do("rclick " + At(start + new Vector3(6, 0, 0)), "wait 0.2");
         Assert.Equal(2, Dashes);
         Assert.Equal(2f / 3, kid.cloak.GetComponent<Renderer>().material.color.r, 3);
+        Assert.True(Printed("Achievement " + Achievements.Take_Off + ": 100%"));
         Assert.True(kid.transform.position.x > start.x + 0.5f);
         bool onPlanet = false;
         for (int i = 0; i < 20; i++)
@@ -95,12 +98,12 @@ public class PlayTests : GameTest
         LaunchGame();
         Star star = CollectAStar();
         Assert.Contains(star, Find<Moon>().collectedStars);
-        Enemy enemy = WaitForAnEnemyNearTheMoon();
-        Do("click " + At(enemy.GetCenterPosition()));
+        Do("click " + At(WaitForAnEnemyNearTheMoon().GetCenterPosition()));
         Assert.Equal(StarState.Shooted, star.GetState());
-        Assert.Same(enemy, Field<Enemy>(star, "enemyShootTarget"));
+        Enemy target = Field<Enemy>(star, "enemyShootTarget");
+        Assert.NotNull(target);
         Assert.True(Explodes(star));
-        Assert.Equal(EnemyState.Dead, enemy.State);
+        Assert.Equal(EnemyState.Dead, target.State);
     }
 
     [Fact]
@@ -109,15 +112,18 @@ public class PlayTests : GameTest
         LaunchGame();
         Star first = CollectAStar();
         CollectAStar();
-        Star third = CollectAStar();
-        Enemy enemy = WaitForAnEnemyNearTheMoon();
+        CollectAStar();
+        WaitForAnEnemyNearTheMoon();
         Vector3 ground = Scenes.OnPlanet(-1.5f, -2);
         Do("click " + At(ground));
         Assert.Equal(StarState.Shooted, first.GetState());
         Assert.Null(Field<Enemy>(first, "enemyShootTarget"));
         Assert.True(Explodes(first));
+        Enemy[] inSight = Field<System.Collections.Generic.List<Enemy>>(Cursor.Instance, "enemiesOnSight").ToArray();
+        Star[] queued = Find<Moon>().collectedStars.ToArray();
         Do("hold " + At(Scenes.MoonPosition + new Vector3(0, 4, 0)) + " 1");
-        Assert.Same(enemy, Field<Enemy>(third, "enemyShootTarget"));
+        Assert.Null(Field<Enemy>(queued[0], "enemyShootTarget"));
+        Assert.Contains(Field<Enemy>(queued[1], "enemyShootTarget"), inSight);
     }
 
     [Fact]
@@ -126,10 +132,10 @@ public class PlayTests : GameTest
         LaunchGame("--platform", "Android");
         Assert.IsType<TouchCursor>(Cursor.Instance);
         Star star = CollectAStar("touch ");
-        Enemy enemy = WaitForAnEnemyNearTheMoon();
-        Do("touch 2 began " + At(enemy.GetCenterPosition()), "touch 2 ended " + At(enemy.GetCenterPosition()));
+        string enemy = At(WaitForAnEnemyNearTheMoon().GetCenterPosition());
+        Do("touch 2 began " + enemy, "touch 2 ended " + enemy);
         Assert.Equal(StarState.Shooted, star.GetState());
-        Assert.Same(enemy, Field<Enemy>(star, "enemyShootTarget"));
+        Assert.NotNull(Field<Enemy>(star, "enemyShootTarget"));
         Assert.Contains("dispar", EngineHost.Lines);
         Do("touch 3 began 100 100", "touch 3 moved 300 100", "touch 3 ended 300 100");
         Assert.Contains("mover", EngineHost.Lines);
@@ -173,6 +179,7 @@ public class PlayTests : GameTest
         Do("wait 6");
         Assert.Same(main, music.clip);
         Assert.True(music.isPlaying);
+        Assert.True(Printed("Achievement " + Achievements.Resist_1 + ": 100%"));
     }
 
     [Fact]

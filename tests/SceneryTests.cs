@@ -20,6 +20,7 @@ public class SceneryTests : GameTest
         Assert.Null(ActiveButton("Music"));
         Assert.NotNull(ActiveButton("EffectsOff"));
         Do("button Credits", "wait 1.5");
+        Assert.Null(ActiveButton("Play"));
         Assert.False(options.activeSelf);
         Credits credits = Find<Credits>();
         Assert.Equal(1f, credits.role_1.canvasRenderer.GetAlpha());

@@ -26,8 +26,11 @@ public class StartTests : GameTest
     [Fact]
     public void MainShowsTheMenuFadedInAndEscapeOnTheMenuQuits()
     {
-        Launch();
+        Assert.Null(Program.Start());
+        Do("wait 4.25");
         Assert.Equal(GameState.MainMenu, State);
+        Assert.InRange(ActiveButton("Play").GetComponent<Image>().canvasRenderer.GetAlpha(), 0.1f, 0.9f);
+        Do("wait 0.5");
         Assert.Equal(1f, ActiveButton("Play").GetComponent<Image>().canvasRenderer.GetAlpha(), 3);
         Assert.False(Program.Execute("key escape"));
         Assert.True(EngineHost.QuitRequested);

@@ -47,12 +47,6 @@ namespace UnityEngine
 
         public void SetInteger(string name, int value) { integers[name] = value; }
 
-        public int GetInteger(string name)
-        {
-            int value;
-            return integers.TryGetValue(name, out value) ? value : 0;
-        }
-
         public void Rebind()
         {
             triggers.Clear();

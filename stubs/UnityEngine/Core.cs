@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1;
         public static float realtimeSinceStartup { get { return (float)EngineHost.realtime; } }
-        public static int frameCount { get { return EngineHost.frame; } }
     }
 
     public enum RuntimePlatform
@@ -298,6 +297,5 @@ namespace UnityEngine
 
         /// <summary>While false, the loaded scene waits; set true, it switches in at the end of the frame.</summary>
         public bool allowSceneActivation { get; set; } = true;
-        public bool isDone { get; internal set; }
     }
 }

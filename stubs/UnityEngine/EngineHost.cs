@@ -28,8 +28,7 @@ namespace UnityEngine
         internal static int frame;
         internal static float deltaTime;
 
-        /// <summary>Where printed lines go; every line is also kept in Lines.</summary>
-        public static Action<string> Output = Console.WriteLine;
+        /// <summary>Every line printed, kept for the tests.</summary>
         public static readonly List<string> Lines = new List<string>();
         public static readonly List<Exception> Exceptions = new List<Exception>();
         public static bool QuitRequested { get; internal set; }
@@ -46,10 +45,7 @@ namespace UnityEngine
         public static void Print(string line)
         {
             Lines.Add(line);
-            if (Output != null)
-            {
-                Output(line);
-            }
+            Console.WriteLine(line);
         }
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
@@ -158,7 +154,6 @@ namespace UnityEngine
             Input.EndFrame();
             if (pendingOperation != null && pendingOperation.allowSceneActivation)
             {
-                pendingOperation.isDone = true;
                 LoadScene(pendingOperation.scene);
             }
             else if (pendingScene != null)

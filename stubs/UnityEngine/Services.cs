@@ -29,27 +29,21 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult
-    {
-        Ok
-    }
-
     /// <summary>Prints and keeps each custom event.</summary>
     public static class Analytics
     {
         public static readonly List<string> Events = new List<string>();
 
-        public static AnalyticsResult CustomEvent(string customEventName)
+        public static void CustomEvent(string customEventName)
         {
-            return CustomEvent(customEventName, null);
+            CustomEvent(customEventName, null);
         }
 
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
             Events.Add(customEventName);
             EngineHost.Print("Analytics: " + customEventName
                 + (eventData == null ? "" : " " + string.Join(", ", eventData.Select(p => p.Key + "=" + p.Value))));
-            return AnalyticsResult.Ok;
         }
     }
 }
