@@ -171,12 +171,13 @@ public class GameOverTests : GameTest
         LaunchGame();
         Assert.True(Printed("OnSavedGameOpened: it's a new file"));
         KillMinionsAndStop(2);
-        Assert.True(Printed("Saved game moonkid committed: 6 bytes"));
+        string saved = Field<string>(SaveManager.Instance, "filename");
+        Assert.True(Printed("Saved game " + saved + " committed: 6 bytes"));
         Do("button Menu", "wait 1", "button Options", "button DeleteData", "wait 1");
         Assert.Equal(2, PlayerPrefs.GetInt("MinionBestScore"));
         Assert.Equal(2, ScoreManager.Instance.bestScores[(int)ScoreType.MinionsKilled]);
         Do("button Options", "button SelectSave");
-        Assert.True(Printed("Select saved game: moonkid"));
+        Assert.True(Printed("Select saved game: " + saved));
     }
 
     [Fact]

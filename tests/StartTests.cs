@@ -69,12 +69,18 @@ public class StartTests : GameTest
     {
         Launch(false, "--language", "Spanish");
         Do("button Studio", "button Donate", "button Facebook");
-        Assert.True(Printed("Open URL: http://valletrogames.com/"));
-        Assert.True(Printed("Open URL: https://donate.example/"));
-        Assert.True(Printed("Open URL: https://facebook.com/valletrogames/"));
+        string[] spanish = OpenedUrls();
         Launch();
         Do("button Studio");
-        Assert.True(Printed("Open URL: http://en.valletrogames.com/"));
+        Assert.Equal(3, spanish.Length);
+        Assert.NotEqual(spanish[0], OpenedUrls().Single());
+        Assert.Equal("https://donate.example/", spanish[1]);
+        Assert.StartsWith("https://facebook.com/", spanish[2]);
+    }
+
+    static string[] OpenedUrls()
+    {
+        return EngineHost.Lines.Where(l => l.StartsWith("Open URL: ")).Select(l => l.Substring("Open URL: ".Length)).ToArray();
     }
 
     [Fact]

@@ -53,8 +53,6 @@ namespace UnityEngine
         /// <summary>Destroys the current scene's objects and builds the named one; its objects wake once it is built.</summary>
         public static void LoadScene(string name)
         {
-            pendingScene = null;
-            pendingOperation = null;
             foreach (GameObject go in objects.ToArray())
             {
                 if (!go.destroyed && go.transform.parentTransform is null)
@@ -62,11 +60,7 @@ namespace UnityEngine
                     DestroyGameObject(go);
                 }
             }
-            objects = new List<GameObject>();
-            components = new List<Component>();
-            invokes = new List<Invocation>();
-            coroutines = new List<Coroutine>();
-            Physics.ClearContacts();
+            Forget();
             activeScene = name;
             building = true;
             try
@@ -88,6 +82,18 @@ namespace UnityEngine
 
         internal static void RequestLoad(string name) { pendingScene = name; }
 
+        /// <summary>Drops the scene's objects, invokes, coroutines, contacts and pending loads.</summary>
+        static void Forget()
+        {
+            objects = new List<GameObject>();
+            components = new List<Component>();
+            invokes = new List<Invocation>();
+            coroutines = new List<Coroutine>();
+            Physics.ClearContacts();
+            pendingScene = null;
+            pendingOperation = null;
+        }
+
         /// <summary>Sets the engine back to its state at launch (for tests): no objects, time zero, empty prefs.</summary>
         public static void Reset()
         {
@@ -100,13 +106,7 @@ namespace UnityEngine
                     c.destroyed = true;
                 }
             }
-            objects = new List<GameObject>();
-            components = new List<Component>();
-            invokes = new List<Invocation>();
-            coroutines = new List<Coroutine>();
-            Physics.ClearContacts();
-            pendingScene = null;
-            pendingOperation = null;
+            Forget();
             now = fixedNow = realtime = 0;
             frame = 0;
             deltaTime = 0;
