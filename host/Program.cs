@@ -161,7 +161,6 @@ namespace GameHost
             }
             catch (Exception e)
             {
-                EngineHost.Exceptions.Add(e);
                 EngineHost.Print("Exception: " + e.GetType().Name + ": " + e.Message);
             }
             Frame();

@@ -18,7 +18,6 @@ namespace UnityEngine
         static List<Invocation> invokes = new List<Invocation>();
         static List<Coroutine> coroutines = new List<Coroutine>();
         static bool building;
-        static int objectCount;
         static string pendingScene;
         internal static AsyncOperation pendingOperation;
         internal static string activeScene = "";
@@ -30,7 +29,6 @@ namespace UnityEngine
 
         /// <summary>Every line printed, kept for the tests.</summary>
         public static readonly List<string> Lines = new List<string>();
-        public static readonly List<Exception> Exceptions = new List<Exception>();
         public static bool QuitRequested { get; internal set; }
 
         sealed class Invocation
@@ -120,7 +118,6 @@ namespace UnityEngine
             Analytics.Analytics.Events.Clear();
             Purchasing.UnityPurchasing.Clear();
             Lines.Clear();
-            Exceptions.Clear();
         }
 
         /// <summary>Runs one frame: due fixed steps with physics, Update, invokes, coroutines, LateUpdate, animation.</summary>
@@ -159,17 +156,6 @@ namespace UnityEngine
             else if (pendingScene != null)
             {
                 LoadScene(pendingScene);
-            }
-        }
-
-        /// <summary>Steps frames until that much game time has passed (or real time, while time is stopped).</summary>
-        public static void Run(float seconds)
-        {
-            double endGame = now + seconds;
-            double endReal = realtime + seconds;
-            while (!QuitRequested && (Time.timeScale > 0 ? now < endGame - 1e-6 : realtime < endReal - 1e-6))
-            {
-                Step();
             }
         }
 
@@ -225,7 +211,6 @@ namespace UnityEngine
 
         internal static void Register(GameObject go)
         {
-            go.order = objectCount++;
             objects.Add(go);
         }
 
@@ -409,7 +394,6 @@ namespace UnityEngine
 
         internal static void LogException(Exception e)
         {
-            Exceptions.Add(e);
             Print("Exception: " + e.GetType().Name + ": " + e.Message + " " + (e.StackTrace ?? "").Split('\n').FirstOrDefault()?.Trim());
         }
 

@@ -104,7 +104,6 @@ namespace UnityEngine
     {
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal bool active = true;
-        [NonSerialized] internal int order;
 
         public string tag = "Untagged";
         public int layer;
