@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.UI;
@@ -147,9 +146,15 @@ namespace GameHost
             Frame();
         }
 
+        /// <summary>The button of that name on an active panel, if any.</summary>
+        public static Button ActiveButton(string name)
+        {
+            return EngineHost.Running<Button>().FirstOrDefault(b => b.gameObject.name == name);
+        }
+
         static void Click(string name)
         {
-            Button button = EngineHost.Running<Button>().FirstOrDefault(b => b.gameObject.name == name);
+            Button button = ActiveButton(name);
             if (button == null)
             {
                 EngineHost.Print("No active button named " + name);
@@ -192,23 +197,22 @@ namespace GameHost
             lastTutorialText = shown;
         }
 
-        static object Field(object target, string name)
+        /// <summary>The value of a field of the object, private ones included.</summary>
+        public static object Field(object target, string name)
         {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null)
-                {
-                    return f.GetValue(target);
-                }
-            }
-            return null;
+            return Scenes.Member(target, name).GetValue(target);
+        }
+
+        /// <summary>The screen point of a world position, as a command's "X Y" unless another format is given.</summary>
+        public static string At(Vector3 world, string format = "{0:F0} {1:F0}")
+        {
+            Vector3 p = Camera.main.WorldToScreenPoint(world);
+            return string.Format(CultureInfo.InvariantCulture, format, p.x, p.y);
         }
 
         static string Screen(Vector3 world)
         {
-            Vector3 p = Camera.main.WorldToScreenPoint(world);
-            return string.Format(CultureInfo.InvariantCulture, "screen ({0:F0}, {1:F0})", p.x, p.y);
+            return At(world, "screen ({0:F0}, {1:F0})");
         }
 
         /// <summary>Prints what the screen shows.</summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using GameHost;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
@@ -83,7 +84,7 @@ public class GameOverTests : GameTest
         Assert.Equal(GameState.MainMenu, State);
         Do("button TimedAd", "button Banner");
         Assert.True(Printed("Ad shown: video"));
-        Assert.True(Printed("Banner YOUR_BANNER_AD_UNIT_ID (320x50, Bottom) loaded"));
+        Assert.True(Printed("Banner YOUR_BANNER_AD_UNIT_ID (Bottom) loaded"));
         AdsManager.Instance.PurchasedAdsDeactivation();
         int shown = EngineHost.Lines.Count(l => l.Contains("shown"));
         Do("button Play", "wait 11");
@@ -99,14 +100,14 @@ public class GameOverTests : GameTest
         LaunchGame();
         Do("key escape");
         Assert.Equal(0, Time.timeScale);
-        Assert.NotNull(ActiveButton("Resume"));
+        Assert.NotNull(Program.ActiveButton("Resume"));
         Assert.True(Field<bool>(Cursor.Instance, "paused"));
         float time = Time.time;
         Do("wait 2");
         Assert.Equal(time, Time.time);
         Do("button Resume", "wait 1");
         Assert.Equal(1, Time.timeScale);
-        Assert.NotNull(ActiveButton("Pause"));
+        Assert.NotNull(Program.ActiveButton("Pause"));
         Assert.True(Time.time > time);
         Do("button Pause", "button Stop");
         Assert.Equal(GameState.GameOver, State);
@@ -119,19 +120,19 @@ public class GameOverTests : GameTest
     {
         Launch(true);
         Do("button RemoveAds", "wait 1", "button NotBuy", "wait 4");
-        Assert.Null(ActiveButton("Buy"));
+        Assert.Null(Program.ActiveButton("Buy"));
         Assert.Equal(1, PlayerPrefs.GetInt("NotShowBuyAds"));
         for (int game = 1; game <= 3; game++)
         {
-            Assert.Null(ActiveButton("Buy"));
+            Assert.Null(Program.ActiveButton("Buy"));
             Do("button Play", "wait 11");
             EndTheGame("Menu");
         }
         Do("button Buy", "wait 4");
         Assert.True(Printed("OnPurchaseFailed: FAIL. Product: 'no_ads'"));
-        Assert.Null(ActiveButton("Buy"));
+        Assert.Null(Program.ActiveButton("Buy"));
         Assert.False(AdsManager.Instance.NoAdsPurchased);
-        PurchasesManager.Instance.ProcessPurchase(new PurchaseEventArgs(new Product(new ProductDefinition("gems", ProductType.Consumable))));
+        PurchasesManager.Instance.ProcessPurchase(new PurchaseEventArgs(new Product(new ProductDefinition("gems", ProductType.NonConsumable))));
         Assert.False(AdsManager.Instance.NoAdsPurchased);
     }
 
@@ -146,7 +147,7 @@ public class GameOverTests : GameTest
             Do("button Play", "wait 11");
             EndTheGame("Menu");
         }
-        Assert.Null(ActiveButton("Buy"));
+        Assert.Null(Program.ActiveButton("Buy"));
     }
 
     [Fact]
@@ -156,7 +157,7 @@ public class GameOverTests : GameTest
         UnityPurchasing.ApprovesPurchases = true;
         Do("button RemoveAds", "button Buy", "wait 4");
         Assert.True(AdsManager.Instance.NoAdsPurchased);
-        Assert.Null(ActiveButton("Buy"));
+        Assert.Null(Program.ActiveButton("Buy"));
         Do("button Options", "button DeleteData", "wait 1");
         Assert.True(AdsManager.Instance.NoAdsPurchased);
         Application.platform = RuntimePlatform.IPhonePlayer;

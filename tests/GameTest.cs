@@ -1,9 +1,6 @@
-using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using GameHost;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -43,32 +40,14 @@ public abstract class GameTest
 
     protected static T Find<T>() where T : Object { return Object.FindObjectsOfType<T>().FirstOrDefault(); }
 
-    protected static T Field<T>(object target, string name) { return (T)Member(target, name).GetValue(target); }
+    protected static T Field<T>(object target, string name) { return (T)Program.Field(target, name); }
 
-    protected static void SetField(object target, string name, object value) { Member(target, name).SetValue(target, value); }
-
-    static FieldInfo Member(object target, string name)
-    {
-        for (System.Type t = target.GetType(); ; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                return f;
-            }
-        }
-    }
+    protected static void SetField(object target, string name, object value) { Scenes.Member(target, name).SetValue(target, value); }
 
     /// <summary>The screen point of a world position, as a command's "X Y".</summary>
-    protected static string At(Vector3 world)
-    {
-        Vector3 p = Camera.main.WorldToScreenPoint(world);
-        return p.x.ToString("F0", CultureInfo.InvariantCulture) + " " + p.y.ToString("F0", CultureInfo.InvariantCulture);
-    }
+    protected static string At(Vector3 world) { return Program.At(world); }
 
     protected static bool Printed(string text) { return EngineHost.Lines.Any(l => l.Contains(text)); }
-
-    protected static Button ActiveButton(string name) { return EngineHost.Running<Button>().FirstOrDefault(b => b.gameObject.name == name); }
 
     protected static int Dashes { get { return Field<int>(Find<Player>(), "currentDashes"); } }
 

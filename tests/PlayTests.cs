@@ -127,6 +127,26 @@ public class PlayTests : GameTest
     }
 
     [Fact]
+    public void MusicAndAmbienceArePlayedAndAPickADashAndAThrowTakeFreeChannelsWithTheirPitch()
+    {
+        LaunchGame();
+        SoundManager sound = SoundManager.Instance;
+        AudioSource music = Field<AudioSource>(sound, "musicSource");
+        Assert.True(music.isPlaying && Field<AudioSource>(sound, "ambienceMusicSource").isPlaying);
+        Assert.Contains(music.clip, Field<AudioClip[]>(sound, "musics"));
+        AudioSource[] channels = Field<AudioSource[]>(sound, "efxSource");
+        CollectAStar();
+        Assert.Contains(channels, channel => channel.clip != null && channel.clip.name == "Pick" && channel.pitch == 1);
+        Do("rclick 700 300", "click " + At(Scenes.OnPlanet(2, -2)));
+        Assert.True(channels[0].isPlaying && channels[1].isPlaying);
+        Assert.StartsWith("Dash", channels[0].clip.name);
+        Assert.InRange(channels[0].pitch, 0.95f, 1.05f);
+        Assert.Equal("Throw", channels[1].clip.name);
+        Assert.InRange(channels[1].pitch, 0.85f, 1.15f);
+        Assert.NotEqual(1f, channels[1].pitch);
+    }
+
+    [Fact]
     public void OnAndroidATapOnAnEnemyThrowsAStarOtherTapsDashAndShootOrMoveTellsATapFromADrag()
     {
         LaunchGame("--platform", "Android");

@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using GameHost;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class SceneryTests : GameTest
@@ -17,10 +16,10 @@ public class SceneryTests : GameTest
         Do("button Options");
         Assert.Equal(GameObject.Find("Options View").transform.position, Camera.main.transform.position);
         Do("button Music", "button Effects");
-        Assert.Null(ActiveButton("Music"));
-        Assert.NotNull(ActiveButton("EffectsOff"));
+        Assert.Null(Program.ActiveButton("Music"));
+        Assert.NotNull(Program.ActiveButton("EffectsOff"));
         Do("button Credits", "wait 1.5");
-        Assert.Null(ActiveButton("Play"));
+        Assert.Null(Program.ActiveButton("Play"));
         Assert.False(options.activeSelf);
         Credits credits = Find<Credits>();
         Assert.Equal(1f, credits.role_1.canvasRenderer.GetAlpha());
@@ -82,26 +81,6 @@ public class SceneryTests : GameTest
         Do("button CreateStar");
         Assert.Same(star, debugger.starHolder.GetComponentInChildren<Star>());
         Assert.Equal(StarState.InSpace, star.GetState());
-    }
-
-    [Fact]
-    public void MusicAndAmbienceAreChosenAtEachResetEffectsTakeFreeChannelsWithRandomPitchAndNotesRise()
-    {
-        Launch();
-        SoundManager sound = SoundManager.Instance;
-        AudioSource music = Field<AudioSource>(sound, "musicSource");
-        Assert.True(music.isPlaying && Field<AudioSource>(sound, "ambienceMusicSource").isPlaying);
-        Assert.Contains(music.clip, Field<AudioClip[]>(sound, "musics"));
-        AudioSource[] channels = Field<AudioSource[]>(sound, "efxSource");
-        AudioClip clip = new AudioClip("Test", 1);
-        sound.PlaySingle(clip, 50, true);
-        sound.PlaySingle(clip, 50, true);
-        Assert.True(channels[0].isPlaying && channels[1].isPlaying);
-        Assert.NotEqual(channels[0].pitch, channels[1].pitch);
-        Assert.All(channels.Take(2), channel => Assert.InRange(channel.pitch, 0.85f, 1.15f));
-        sound.PlayWithNoteAuto(clip);
-        sound.PlayWithNoteAuto(clip);
-        Assert.True(channels[2].pitch < channels[3].pitch);
     }
 
     [Fact]

@@ -29,9 +29,9 @@ public class StartTests : GameTest
         Assert.Null(Program.Start());
         Do("wait 4.25");
         Assert.Equal(GameState.MainMenu, State);
-        Assert.InRange(ActiveButton("Play").GetComponent<Image>().canvasRenderer.GetAlpha(), 0.1f, 0.9f);
+        Assert.InRange(Program.ActiveButton("Play").GetComponent<Image>().canvasRenderer.GetAlpha(), 0.1f, 0.9f);
         Do("wait 0.5");
-        Assert.Equal(1f, ActiveButton("Play").GetComponent<Image>().canvasRenderer.GetAlpha(), 3);
+        Assert.Equal(1f, Program.ActiveButton("Play").GetComponent<Image>().canvasRenderer.GetAlpha(), 3);
         Assert.False(Program.Execute("key escape"));
         Assert.True(EngineHost.QuitRequested);
         Assert.Contains("ExitGame", UnityEngine.Analytics.Analytics.Events);

@@ -92,27 +92,22 @@ namespace GooglePlayGames.BasicApi
 {
     public enum LeaderboardStart
     {
-        TopScores = 1,
         PlayerCentered = 2
     }
 
     public enum LeaderboardCollection
     {
-        Public = 1,
-        Social = 2
+        Public = 1
     }
 
     public enum LeaderboardTimeSpan
     {
-        Daily = 1,
-        Weekly = 2,
         AllTime = 3
     }
 
     public enum DataSource
     {
-        ReadCacheOrNetwork,
-        ReadNetworkOnly
+        ReadCacheOrNetwork
     }
 
     public class LeaderboardScore

@@ -12,8 +12,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
     public enum SavedGameRequestStatus
     {
         Success = 1,
-        TimeoutError = -1,
-        InternalError = -2,
         AuthenticationError = -3,
         BadInputError = -4
     }
@@ -22,17 +20,12 @@ namespace GooglePlayGames.BasicApi.SavedGame
     {
         SavedGameSelected = 1,
         UserClosedUI = 2,
-        InternalError = -1,
-        TimeoutError = -2,
-        AuthenticationError = -3,
-        BadInputError = -4
+        AuthenticationError = -3
     }
 
     public enum ConflictResolutionStrategy
     {
-        UseLongestPlaytime,
-        UseOriginal,
-        UseUnmerged
+        UseLongestPlaytime
     }
 
     public interface ISavedGameMetadata
@@ -55,12 +48,10 @@ namespace GooglePlayGames.BasicApi.SavedGame
     public struct SavedGameMetadataUpdate
     {
         public TimeSpan? UpdatedPlayedTime { get; private set; }
-        public string UpdatedDescription { get; private set; }
 
         public struct Builder
         {
             TimeSpan? playedTime;
-            string description;
 
             public Builder WithUpdatedPlayedTime(TimeSpan newPlayedTime)
             {
@@ -68,15 +59,11 @@ namespace GooglePlayGames.BasicApi.SavedGame
                 return this;
             }
 
-            public Builder WithUpdatedDescription(string newDescription)
-            {
-                description = newDescription;
-                return this;
-            }
+            public Builder WithUpdatedDescription(string newDescription) { return this; }
 
             public SavedGameMetadataUpdate Build()
             {
-                return new SavedGameMetadataUpdate { UpdatedPlayedTime = playedTime, UpdatedDescription = description };
+                return new SavedGameMetadataUpdate { UpdatedPlayedTime = playedTime };
             }
         }
     }
@@ -84,7 +71,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
     class SavedGameMetadata : ISavedGameMetadata
     {
         public string Filename { get; set; }
-        public string Description { get; set; }
         public TimeSpan TotalTimePlayed { get; set; }
         public DateTime LastModifiedTimestamp { get; set; }
         public byte[] Data { get; set; } = new byte[0];
@@ -106,7 +92,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
             SavedGameMetadata game;
             if (!games.TryGetValue(filename, out game))
             {
-                game = new SavedGameMetadata { Filename = filename, Description = "", LastModifiedTimestamp = DateTime.Now };
+                game = new SavedGameMetadata { Filename = filename, LastModifiedTimestamp = DateTime.Now };
                 games[filename] = game;
             }
             completedCallback(SavedGameRequestStatus.Success, game);
@@ -134,7 +120,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
             }
             game.Data = (byte[])updatedBinaryData.Clone();
             game.TotalTimePlayed = updateForMetadata.UpdatedPlayedTime ?? game.TotalTimePlayed;
-            game.Description = updateForMetadata.UpdatedDescription ?? game.Description;
             game.LastModifiedTimestamp = DateTime.Now;
             Debug.Log("Saved game " + game.Filename + " committed: " + game.Data.Length + " bytes, " + game.TotalTimePlayed + " played");
             callback(SavedGameRequestStatus.Success, game);

@@ -176,8 +176,6 @@ namespace UnityEngine
     {
         Material shared;
 
-        public bool enabled = true;
-
         public Material material
         {
             get { return shared ?? (shared = new Material()); }
@@ -220,17 +218,15 @@ namespace UnityEngine
         public Vector3 randomAcceleration;
     }
 
-    /// <summary>Plays for its duration (game time) once started.</summary>
+    /// <summary>Plays for one second (game time) once started.</summary>
     public class ParticleSystem : Component
     {
         [NonSerialized] double endAt = -1;
 
-        public float duration = 1;
-
         public bool isPlaying { get { return EngineHost.now < endAt; } }
         public bool isStopped { get { return !isPlaying; } }
 
-        public void Play() { endAt = EngineHost.now + duration; }
+        public void Play() { endAt = EngineHost.now + 1; }
         public void Stop() { endAt = -1; }
     }
 }
