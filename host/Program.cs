@@ -265,6 +265,15 @@ namespace GameHost
             {
                 EngineHost.Print("Special star " + star.name + ": " + Screen(star.transform.position));
             }
+            foreach (ConductDecorate decoration in UnityEngine.Object.FindObjectsOfType<ConductDecorate>())
+            {
+                EngineHost.Print("Decoration " + decoration.name + ": " + (decoration.GetComponent<Rigidbody>().isKinematic ? "landed" : "falling") + ", " + Screen(decoration.transform.position));
+            }
+            StarBackground[] background = UnityEngine.Object.FindObjectsOfType<StarBackground>();
+            EngineHost.Print("Background stars: " + background.Length + ", " + background.Count(star => star.GetComponent<Animator>().enabled) + " twinkling");
+            IEnumerable<string> sounds = EngineHost.Running<AudioSource>().Where(source => source.isPlaying)
+                .Select(source => string.Format(CultureInfo.InvariantCulture, "{0} (pitch {1:F2})", source.clip.name, source.pitch));
+            EngineHost.Print("Sound: " + (sounds.Any() ? string.Join(", ", sounds) : "none"));
         }
     }
 }

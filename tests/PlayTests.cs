@@ -218,6 +218,8 @@ public class PlayTests : GameTest
         Assert.True(RainStar.Instance.explosion.activeSelf);
         Assert.Equal(5f, Field<float>(strong, "currentLife"));
         Assert.All(Enemies.Where(e => e != strong), e => Assert.Equal(EnemyState.Dead, e.State));
+        Do("wait 2");
+        Assert.False(RainStar.Instance.explosion.activeSelf);
     }
 
     [Fact]
