@@ -142,6 +142,9 @@ public class AdsManager : MonoBehaviour
 			Advertisement.Show(zoneId, options);
 			Analytics.CustomEvent("UnityAdShown");
 		}
+		else {
+			HandleShowResult(ShowResult.Failed);
+		}
 	}
 	
 	void HandleShowResult(ShowResult result) {
@@ -201,7 +204,7 @@ public class AdsManager : MonoBehaviour
 		{
 			if(Time.time-lastAdTimeStamp>=secondsToShowTimedAd)
 			{
-				// The continuation happens in HandleShowResult, and only if the video was actually
+				// The continuation happens in HandleShowResult, also when no video is ready to be
 				// shown.
 				ShowWithReward();
 				lastAdTimeStamp = Time.time;

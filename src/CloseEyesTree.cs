@@ -50,17 +50,16 @@ public class CloseEyesTree : MonoBehaviour
 
             while (blendOne <= 100)
             {
-                skinnedMeshRenderer.SetBlendShapeWeight(0, blendOne);
+                skinnedMeshRenderer.SetBlendShapeWeight(0, Mathf.Clamp(blendOne, 0, 100));
 
                 blendOne += blendSpeed;
                 yield return null;
             }
 
-            // blendOne finishes slightly below zero, so each later blink starts from that value
-            // and not exactly from 0.
+            // blendOne overshoots 100 and 0 by one step; the weight set stays within 0 to 100.
             while (blendOne >= 0)
             {
-                skinnedMeshRenderer.SetBlendShapeWeight(0, blendOne);
+                skinnedMeshRenderer.SetBlendShapeWeight(0, Mathf.Clamp(blendOne, 0, 100));
 
                 blendOne -= blendSpeed;
                 yield return null;

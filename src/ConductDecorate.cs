@@ -26,7 +26,7 @@ public class ConductDecorate : GenerableObject
         float scaleRota = Random.Range(0.85f, 1.15f);
         float scale = gameObject.transform.localScale.x * scaleRota;
 
-        decorateRota.eulerAngles = new Vector3(gameObject.transform.rotation.x, rotaY, gameObject.transform.rotation.z);
+        decorateRota.eulerAngles = new Vector3(gameObject.transform.eulerAngles.x, rotaY, gameObject.transform.eulerAngles.z);
         // Unparent first so the position, rotation and scale below are set in world space.
         // Reassigning the parent afterwards keeps those world values.
         gameObject.transform.parent = null;

@@ -52,7 +52,10 @@ public class CrashedMoon : MonoBehaviour {
             {
                 shake.StopShaking();
             }
-            shake.Shake(0.01f, 0.08f, 0.005f, 3);
+            if (shake != null)
+            {
+                shake.Shake(0.01f, 0.08f, 0.005f, 3);
+            }
         }
 
         foreach (Rigidbody rb in moonParts)

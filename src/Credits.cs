@@ -41,6 +41,7 @@ public class Credits : MonoBehaviour
     public void Activate()
     {
         Analytics.CustomEvent("ShowCredits");
+        CancelInvoke("DeactivateGameObject");
         gameObject.SetActive(true);
         foreach (Text element in uiElements)
             element.CrossFadeAlpha(1, 1, true);

@@ -69,7 +69,7 @@ public class Enemy : GenerableObject
     List<GameObject> collidingEnemies = new List<GameObject>();
 
     /// <summary>
-    /// Holds live enemies only: Initialize adds to it and Die removes from it.
+    /// Holds live enemies only: Initialize adds to it, and Die or a destroyed enemy removes from it.
     /// </summary>
     private static List<Enemy> liveEnemies = new List<Enemy>();
 
@@ -90,6 +90,11 @@ public class Enemy : GenerableObject
 		GetComponent<FauxGravityBody>().attractor = GameObject.FindGameObjectWithTag("Planet").GetComponent<FauxGravityAttractor>();
 		centerY = GetComponent<CapsuleCollider>().height / 2;
 		deadZone = GameObject.FindGameObjectWithTag("Dead Zone").transform;
+	}
+
+	private void OnDestroy()
+	{
+		liveEnemies.Remove(this);
 	}
 
 	public override void Initialize()

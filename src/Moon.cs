@@ -118,6 +118,7 @@ public class Moon : MonoBehaviour
     }
 
     Transform mainCamera;
+    Coroutine lookAtCameraRoutine;
 
     private void Awake()
     {
@@ -182,13 +183,13 @@ public class Moon : MonoBehaviour
         switch (gameState)
         {
             case GameState.StartingGame:
-                StartCoroutine(LookAtCamera());
+                lookAtCameraRoutine = StartCoroutine(LookAtCamera());
                 break;
             case GameState.InGame:
 				//Moon has been upgraded after the tutorial stage and it can shoot now
 				enableShooting = true;
 				// Moon stop look at camera when is in game
-                StopCoroutine(LookAtCamera());
+                StopCoroutine(lookAtCameraRoutine);
                 // Puts the fire rate and the last shot time back to their starting values at the
                 // start of every game.
                 StopShooting();

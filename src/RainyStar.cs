@@ -6,7 +6,7 @@ public class RainyStar : MonoBehaviour {
 
     /// <summary>
     /// Static list holding every star that has woken up; Activate and Reset act on all of them.
-    /// Destroyed stars are never taken out of it.
+    /// A destroyed star takes itself out of it.
     /// </summary>
     static List<RainyStar> stars = new List<RainyStar>();
 
@@ -27,6 +27,11 @@ public class RainyStar : MonoBehaviour {
 
         stars.Add(this);
 	}
+
+    private void OnDestroy()
+    {
+        stars.Remove(this);
+    }
 
     /// <summary>
     /// Event is triggered when star hits the planet

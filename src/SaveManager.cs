@@ -16,6 +16,7 @@ public class SaveManager : MonoBehaviour
 {
     private static SaveManager instance = null;
     string[] dataToSave;
+    float timeOnLastSave;
 
     public bool enableCloudSave;
     [SerializeField] private string filename = "moonkid";
@@ -66,7 +67,7 @@ public class SaveManager : MonoBehaviour
 
     /// <summary>
     /// A zero TotalTimePlayed marks a freshly created file with nothing to read. When opening fails
-    /// the same file is simply opened again.
+    /// the same file is opened once more.
     /// </summary>
     public void OnSavedGameOpened(SavedGameRequestStatus status, ISavedGameMetadata game)
     {
@@ -109,9 +110,10 @@ public class SaveManager : MonoBehaviour
 
             }
 
-            // Playtime grows by the seconds since launch at every save, which the longest-playtime
-            // conflict rule then favours.
-            SaveGame(game, info.ToArray(), game.TotalTimePlayed + TimeSpan.FromSeconds(Time.realtimeSinceStartup));
+            // Playtime grows by the seconds since launch or since the last save, which the
+            // longest-playtime conflict rule then favours.
+            SaveGame(game, info.ToArray(), game.TotalTimePlayed + TimeSpan.FromSeconds(Time.realtimeSinceStartup - timeOnLastSave));
+            timeOnLastSave = Time.realtimeSinceStartup;
         }
         else
         {
@@ -124,7 +126,7 @@ public class SaveManager : MonoBehaviour
         ISavedGameClient savedGameClient = PlayGamesPlatform.Instance.SavedGame;
         savedGameClient.OpenWithAutomaticConflictResolution(filename,
             DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime,
-            OnSavedGameOpened);
+            (status, game) => { if (status == SavedGameRequestStatus.Success) OnSavedGameOpened(status, game); });
     }
 
     /// <summary>
@@ -285,6 +287,7 @@ public class SaveManager : MonoBehaviour
 
         if (status == SelectUIStatus.SavedGameSelected && game.Filename != string.Empty)
         {
+            filename = game.Filename;
             OpenSavedGame();
         }
         else

@@ -36,6 +36,7 @@ public class SoundManager : MonoBehaviour
     private float previousMusicVolume;
     private float previousTime;
     private AudioClip previousClip;
+    private AudioClip nextClip;
 
     //Single instance of the Sound Manager.
     private static SoundManager instance = null;
@@ -513,12 +514,11 @@ public class SoundManager : MonoBehaviour
         previousMusicVolume = musicSource.volume;
         previousTime = time;
         previousClip = musicSource.clip;
-        if (audio != null)
-        musicSource.clip = audio;
+        nextClip = audio != null ? audio : boss_music;
         // The fade steps once a second by previousMusicVolume / time, so it reaches about zero
-        // after time seconds; a zero time divides by zero.
+        // after time seconds; a zero time takes the whole volume in one step.
         InvokeRepeating("ProgresivelyVolumeDownMainMusic", 0.0f, 1.0f);
-        // The boss track is set after the fade, which replaces the clip assigned just above.
+        // The given track, or the boss track without one, is set after the fade.
         Invoke("StopDownBeginsUpBoss", time);
     }
 
@@ -545,7 +545,7 @@ public class SoundManager : MonoBehaviour
     {
         //What this method does is to vary the volJume in order to substract it slowly in the lenght of time (previousTime) set
         //This way we have a ne to ene transition
-        musicSource.volume = musicSource.volume - (previousMusicVolume / previousTime);
+        musicSource.volume = musicSource.volume - (previousMusicVolume / (previousTime > 0 ? previousTime : 1));
     }
 
 
@@ -568,7 +568,7 @@ public class SoundManager : MonoBehaviour
     }
 
     private void StopDownBeginsUpBoss() {
-        musicSource.clip = boss_music;
+        musicSource.clip = nextClip;
         if(!musicMuted)
             musicSource.Play();
         // Stops the fade-out on the next frame, then ramps back up over previousTime seconds by
@@ -603,7 +603,7 @@ public class SoundManager : MonoBehaviour
     private void ProgresivelyVolumeUpMainMusic()
     {
         //The volume incrementing method, thas increments once per second, the required amount to transit into the second music track.
-        musicSource.volume = musicSource.volume + (previousMusicVolume / previousTime);
+        musicSource.volume = musicSource.volume + (previousMusicVolume / (previousTime > 0 ? previousTime : 1));
     }
     #endregion
 

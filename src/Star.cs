@@ -243,7 +243,7 @@ public class Star : GenerableObject
 
                 collision.gameObject.GetComponent<Enemy>().ReceiveDamage(attackDamage);
             }
-            else if (collision.gameObject.CompareTag("Planet"))
+            else if (collision.gameObject.CompareTag("Planet") && state == StarState.Shooted)
             {
                 SetState(StarState.Exploding);
                 StartCoroutine(Explode());

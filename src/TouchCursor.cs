@@ -65,6 +65,7 @@ public class TouchCursor : Cursor
                         }
                         break;
                     case TouchPhase.Ended:
+                    case TouchPhase.Canceled:
                         if (touch.fingerId == shootTouchId)
                         {
                             StopShooting();

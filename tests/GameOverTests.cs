@@ -5,6 +5,7 @@ using GameHost;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
@@ -74,6 +75,12 @@ public class GameOverTests : GameTest
         EndTheGame("Retry");
         Assert.Equal(GameState.InGame, State);
         Assert.False(Printed("Ad shown"));
+        Advertisement.NoneReady = true;
+        GameManager.Instance.timeOnBeginningGame -= 300;
+        EndTheGame("Retry");
+        Assert.Equal(GameState.InGame, State);
+        Advertisement.NoneReady = false;
+        SetField(AdsManager.Instance, "lastAdTimeStamp", float.NegativeInfinity);
         GameManager.Instance.timeOnBeginningGame -= 300;
         EndTheGame("Retry");
         Assert.True(Printed("Ad shown: rewardedVideo"));
@@ -177,8 +184,14 @@ public class GameOverTests : GameTest
         Do("button Menu", "wait 1", "button Options", "button DeleteData", "wait 1");
         Assert.Equal(2, PlayerPrefs.GetInt("MinionBestScore"));
         Assert.Equal(2, ScoreManager.Instance.bestScores[(int)ScoreType.MinionsKilled]);
+        RainyStar.Activate(2);
+        Do("wait 3");
+        Assert.False(Printed("Exception"));
         Do("button Options", "button SelectSave");
         Assert.True(Printed("Select saved game: " + saved));
+        PlayGamesPlatform.Clear();
+        Do("button SelectSave");
+        Assert.True(Printed("Cancelado la selección de la partida"));
     }
 
     [Fact]

@@ -144,6 +144,12 @@ public class PlayTests : GameTest
         Assert.Equal("Throw", channels[1].clip.name);
         Assert.InRange(channels[1].pitch, 0.85f, 1.15f);
         Assert.NotEqual(1f, channels[1].pitch);
+        AudioClip ambience = Field<AudioClip>(sound, "ambient_music");
+        float volume = music.volume;
+        sound.ChangeMusicTrack(ambience);
+        Do("wait 1");
+        Assert.Same(ambience, music.clip);
+        Assert.Equal(volume, music.volume);
     }
 
     [Fact]
@@ -250,6 +256,9 @@ public class PlayTests : GameTest
     {
         LaunchGame();
         Moon moon = Find<Moon>();
+        moon.haloSprite.forward = Vector3.right;
+        Do("wait 0.1");
+        Assert.True((moon.haloSprite.forward - Vector3.right).magnitude < 0.01f);
         Material material = moon.moonModel.GetComponent<Renderer>().material;
         Assert.Same(moon.moonTextures[0], material.mainTexture);
         Assert.Null(material.GetTexture("_BumpMap"));

@@ -51,13 +51,6 @@ namespace UnityEngine
         /// <summary>Destroys the current scene's objects and builds the named one; its objects wake once it is built.</summary>
         public static void LoadScene(string name)
         {
-            foreach (GameObject go in objects.ToArray())
-            {
-                if (!go.destroyed && go.transform.parentTransform is null)
-                {
-                    DestroyGameObject(go);
-                }
-            }
             Forget();
             activeScene = name;
             building = true;
@@ -80,9 +73,16 @@ namespace UnityEngine
 
         internal static void RequestLoad(string name) { pendingScene = name; }
 
-        /// <summary>Drops the scene's objects, invokes, coroutines, contacts and pending loads.</summary>
+        /// <summary>Destroys the scene's objects and drops them, their invokes, coroutines, contacts and pending loads.</summary>
         static void Forget()
         {
+            foreach (GameObject go in objects.ToArray())
+            {
+                if (!go.destroyed && go.transform.parentTransform is null)
+                {
+                    DestroyGameObject(go);
+                }
+            }
             objects = new List<GameObject>();
             components = new List<Component>();
             invokes = new List<Invocation>();
@@ -96,14 +96,6 @@ namespace UnityEngine
         public static void Reset()
         {
             activeScene = "";
-            foreach (GameObject go in objects)
-            {
-                go.destroyed = true;
-                foreach (Component c in go.components)
-                {
-                    c.destroyed = true;
-                }
-            }
             Forget();
             now = fixedNow = realtime = 0;
             frame = 0;
@@ -117,6 +109,7 @@ namespace UnityEngine
             PlayerPrefs.Open(null);
             Analytics.Analytics.Events.Clear();
             Purchasing.UnityPurchasing.Clear();
+            Advertisements.Advertisement.NoneReady = false;
             Lines.Clear();
         }
 
@@ -331,7 +324,7 @@ namespace UnityEngine
                 Send(c, "OnDestroy");
             }
             c.destroyed = true;
-            c.gameObject.components.Remove(c);
+            c.owner.components.Remove(c);
         }
 
         // ---------------- messages ----------------

@@ -246,7 +246,19 @@ namespace UnityEngine
     {
         [NonSerialized] internal GameObject owner;
 
-        public GameObject gameObject { get { return owner; } }
+        /// <summary>Throws once the component is destroyed, as in the engine.</summary>
+        public GameObject gameObject
+        {
+            get
+            {
+                if (destroyed)
+                {
+                    throw new InvalidOperationException("The " + GetType().Name + " has been destroyed but is still accessed.");
+                }
+                return owner;
+            }
+        }
+
         public Transform transform { get { return owner.transform; } }
 
         public string tag

@@ -62,10 +62,13 @@ namespace UnityEngine.Advertisements
         public Action<ShowResult> resultCallback { get; set; }
     }
 
-    /// <summary>An ad is always ready; showing one prints it and reports it finished.</summary>
+    /// <summary>An ad is ready unless a test says none is; showing one prints it and reports it finished.</summary>
     public static class Advertisement
     {
-        public static bool IsReady(string placementId) { return true; }
+        /// <summary>False unless a test sets it: no ad is then ready.</summary>
+        public static bool NoneReady { get; set; }
+
+        public static bool IsReady(string placementId) { return !NoneReady; }
 
         public static void Show(string placementId, ShowOptions showOptions)
         {
