@@ -93,7 +93,7 @@ public class AdsManager : MonoBehaviour
 		// Restarting cancels any pending ready flag so only one timer runs.
 		CancelInvoke("PutOnReadyToShowTimedAd");
 		readyToShowTimedAd = false;
-		Invoke("PutOnReadyToShowTimedAd",(float)secondsToShowTimedAd*value);
+		Invoke("PutOnReadyToShowTimedAd",secondsToShowTimedAd*value);
 	}
 
 

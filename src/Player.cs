@@ -361,7 +361,7 @@ public class Player : MonoBehaviour {
     void UpdateCloak()
     {
         //Cloak color change
-        var newRed = (float) currentDashes / (float)maxDashes;
+        var newRed = (float) currentDashes / maxDashes;
         var color = cloak.GetComponent<Renderer>().material.color;
         color.r = newRed;
         cloak.GetComponent<Renderer>().material.color = color;

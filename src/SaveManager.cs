@@ -177,15 +177,15 @@ public class SaveManager : MonoBehaviour
             else if (a < 64516)
             {
                 arr = new byte[2];
-                arr[0] = System.Convert.ToByte(Mathf.RoundToInt(a / 254));
+                arr[0] = System.Convert.ToByte(a / 254);
                 arr[1] = System.Convert.ToByte(a % 254);
             }
             else
             {
                 arr = new byte[3];
-                arr[0] = System.Convert.ToByte(Mathf.RoundToInt(a / 64516));
+                arr[0] = System.Convert.ToByte(a / 64516);
                 int s = a % 64516;
-                arr[1] = System.Convert.ToByte(Mathf.RoundToInt(s / 254));
+                arr[1] = System.Convert.ToByte(s / 254);
                 arr[2] = System.Convert.ToByte(s % 254);
             }
 
@@ -210,11 +210,11 @@ public class SaveManager : MonoBehaviour
         if (arr != null)
         {
             if (arr.Count == 2)
-                r = System.Convert.ToInt32(arr[0]) * 254 + System.Convert.ToInt32(arr[1]);
+                r = arr[0] * 254 + arr[1];
             else if (arr.Count == 3)
-                r = System.Convert.ToInt32(arr[0]) * 64516 + System.Convert.ToInt32(arr[1]) * 254 + System.Convert.ToInt32(arr[2]);
+                r = arr[0] * 64516 + arr[1] * 254 + arr[2];
             else
-                r = System.Convert.ToInt32(arr[0]);
+                r = arr[0];
         }
 
         return r;

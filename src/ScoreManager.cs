@@ -196,7 +196,7 @@ public class ScoreManager : MonoBehaviour {
     private void LoadLeaderboardScore(string leaderboardID, ScoreType type) {
         if (SocialManager.Instance.IsAuthenticated)
         {
-            ((PlayGamesPlatform)PlayGamesPlatform.Instance).LoadScores(
+            PlayGamesPlatform.Instance.LoadScores(
             leaderboardID,
             LeaderboardStart.PlayerCentered,
             1,
