@@ -95,18 +95,16 @@ public class GameOverScreen : MonoBehaviour
             // The counters must be refreshed before isNewScore and currentScores are read below.
             ScoreManager.Instance.UpdateCounters();
 
-            // Index order in ScoreManager is 0 minions, 1 bosses, 2 time, which is why the time
-            // label reads index 2.
-            minionsKilledNewScore.enabled = ScoreManager.Instance.isNewScore[0];
-            timeTextNewScore.enabled = ScoreManager.Instance.isNewScore[2];
-            bossesKilledNewScore.enabled = ScoreManager.Instance.isNewScore[1];
+            minionsKilledNewScore.enabled = ScoreManager.Instance.isNewScore[(int)ScoreType.MinionsKilled];
+            timeTextNewScore.enabled = ScoreManager.Instance.isNewScore[(int)ScoreType.TimePlayed];
+            bossesKilledNewScore.enabled = ScoreManager.Instance.isNewScore[(int)ScoreType.BossesKilled];
 
-            minionsKilledCounterText.text = ScoreManager.Instance.currentScores[0].ToString();
-            bossesKilledCounterText.text = ScoreManager.Instance.currentScores[1].ToString();
+            minionsKilledCounterText.text = ScoreManager.Instance.currentScores[(int)ScoreType.MinionsKilled].ToString();
+            bossesKilledCounterText.text = ScoreManager.Instance.currentScores[(int)ScoreType.BossesKilled].ToString();
 
             // Only minutes and seconds are shown, so a run of 3725 seconds displays as 02:05
             // because the hour is dropped.
-            System.TimeSpan t = System.TimeSpan.FromSeconds(ScoreManager.Instance.currentScores[2]);
+            System.TimeSpan t = System.TimeSpan.FromSeconds(ScoreManager.Instance.currentScores[(int)ScoreType.TimePlayed]);
 
             timeCounterText.text = string.Format("{0:D2}:{1:D2}", t.Minutes, t.Seconds);
 

@@ -140,12 +140,11 @@ public class ScoreManager : MonoBehaviour {
                 isNewScore[i] = true;
             }
         }
-        // Indices 0, 1 and 2 follow the ScoreType order: minions, bosses, time.
-        SocialManager.Instance.SendScore(currentScores[0], Leaderboards.Minions);
+        SocialManager.Instance.SendScore(currentScores[(int)ScoreType.MinionsKilled], Leaderboards.Minions);
         // The time leaderboard receives seconds times 1000, and LoadData divides the time best by
         // 1000 to bring such a value back to seconds.
-        SocialManager.Instance.SendScore(currentScores[2] * 1000f, Leaderboards.Time);
-        SocialManager.Instance.SendScore(currentScores[1], Leaderboards.Bosses);
+        SocialManager.Instance.SendScore(currentScores[(int)ScoreType.TimePlayed] * 1000f, Leaderboards.Time);
+        SocialManager.Instance.SendScore(currentScores[(int)ScoreType.BossesKilled], Leaderboards.Bosses);
 
         // Best scores are written after the comparison so the new records persist locally and
         // through SaveManager.
