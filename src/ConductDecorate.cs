@@ -23,8 +23,8 @@ public class ConductDecorate : GenerableObject
         Transform tranformDecorations = gameObject.transform;
         float hight = Random.Range(-1.3f, 3f);
         float rotaY = Random.Range(0f, 360f);
-        float scaleRota = Random.Range(0.85f, 1.15f);
-        float scale = gameObject.transform.localScale.x * scaleRota;
+        float scaleFactor = Random.Range(0.85f, 1.15f);
+        float scale = gameObject.transform.localScale.x * scaleFactor;
 
         decorateRota.eulerAngles = new Vector3(gameObject.transform.eulerAngles.x, rotaY, gameObject.transform.eulerAngles.z);
         // Unparent first so the position, rotation and scale below are set in world space.

@@ -42,10 +42,10 @@ public class Debugger : MonoBehaviour {
 
 	void Generate(GenerableObject objectToGenerate,Transform parent)
 	{
-		GenerableObject aux = pool.GetObjectInstance(objectToGenerate);
-		aux.transform.SetParent(parent);
-		aux.transform.position = transform.position;
-		aux.Initialize();
+		GenerableObject generated = pool.GetObjectInstance(objectToGenerate);
+		generated.transform.SetParent(parent);
+		generated.transform.position = transform.position;
+		generated.Initialize();
 	}
 	public void DeleteGenerable(string type)
 	{

@@ -32,8 +32,8 @@ public class InstantiateStarBackground : MonoBehaviour
             // Picks one prefab at random; the generables list must not be empty.
             GenerableObject generableObject = GameObjectsPool.Instance.GetObjectInstance(generables[Random.Range(0, generables.Count)]);
 
-            float answerScale = Random.Range(minScale, maxScale);
-            generableObject.GetComponent<StarBackground>().passValor(answerScale, porcentTile);
+            float scale = Random.Range(minScale, maxScale);
+            generableObject.GetComponent<StarBackground>().passValor(scale, porcentTile);
             generableObject.Initialize();
         }
     }

@@ -79,7 +79,7 @@ public class Moon : MonoBehaviour
     /// <summary>
     /// Seconds between shots; it starts at 1 / initShootsPerSecond and gets shorter with each shot.
     /// </summary>
-    float timeToShootSar = 1;
+    float timeToShootStar = 1;
     float timeOnLastShoot = 0f;
 
     /// <summary>
@@ -145,7 +145,7 @@ public class Moon : MonoBehaviour
 
 
         // With the default 2 shots per second this gives 0.5 seconds between shots.
-        timeToShootSar = 1 / initShootsPerSecond;
+        timeToShootStar = 1 / initShootsPerSecond;
 
         // Restores the crashed moon parts, halo light and model, undoing any earlier explosion.
         crashedMoon.Reset();
@@ -289,7 +289,7 @@ public class Moon : MonoBehaviour
         if(enableShooting)
         {
 			// A shot needs both the cooldown to have passed and at least one collected star.
-			if(Time.time - timeOnLastShoot >= timeToShootSar && collectedStars.Count > 0)
+			if(Time.time - timeOnLastShoot >= timeToShootStar && collectedStars.Count > 0)
 	        {
 				ShootStar(targetPosition);
 	        }
@@ -305,7 +305,7 @@ public class Moon : MonoBehaviour
 		if (enableShooting)
 		{
 			// If a enough amount of time has since last shoot and there are starts available
-			if (Time.time - timeOnLastShoot >= timeToShootSar && collectedStars.Count > 0)
+			if (Time.time - timeOnLastShoot >= timeToShootStar && collectedStars.Count > 0)
 			{
 				ShootStar(enemy);
 			}
@@ -323,7 +323,7 @@ public class Moon : MonoBehaviour
         timeOnLastShoot = Time.time;
         // Each shot cuts the delay by 15% until it is no more than half the starting delay. From
         // 0.5 seconds: 0.425, 0.361, 0.307, 0.261, 0.222, then it stays there.
-        timeToShootSar *= timeToShootSar > 1 / (2 * initShootsPerSecond) ? 0.85f : 1f;
+        timeToShootStar *= timeToShootStar > 1 / (2 * initShootsPerSecond) ? 0.85f : 1f;
     }
 
     void ShootStar(Enemy enemy)
@@ -334,7 +334,7 @@ public class Moon : MonoBehaviour
         // Remove star from stars collected
         collectedStars.Remove(collectedStars[0]);
         timeOnLastShoot = Time.time;
-        timeToShootSar *= timeToShootSar > 1 / (2 * initShootsPerSecond) ? 0.85f : 1f;
+        timeToShootStar *= timeToShootStar > 1 / (2 * initShootsPerSecond) ? 0.85f : 1f;
 	}
         
     /// <summary>
@@ -342,7 +342,7 @@ public class Moon : MonoBehaviour
     /// </summary>
     public void StopShooting()
     {
-        timeToShootSar = 1 / initShootsPerSecond;
+        timeToShootStar = 1 / initShootsPerSecond;
 		// A zero last shot time lets the first shot after this fire at once.
 		timeOnLastShoot = 0;
       

@@ -99,7 +99,7 @@ public class SaveManager : MonoBehaviour
 
             foreach(string p in dataToSave)
             {
-                byte[] points = IntegerToByArrayParser(PlayerPrefs.GetInt(p));
+                byte[] points = IntegerToByteArrayParser(PlayerPrefs.GetInt(p));
 
                 foreach(byte b in points)
                 {
@@ -133,7 +133,7 @@ public class SaveManager : MonoBehaviour
     /// Each byte run ending in 255 is one score, given to the field names in order. Trailing bytes
     /// without a 255 are dropped.
     /// </summary>
-    private void desparseGoogleData(byte[] data)
+    private void ParseGoogleData(byte[] data)
     {
         List<byte> byteArray = new List<byte>();
         List<int> points = new List<int>();
@@ -163,7 +163,7 @@ public class SaveManager : MonoBehaviour
     /// Base 254 with 1 to 3 digits, so no digit can equal the 255 separator. For example 70000
     /// becomes 1, 21, 98, since 64516 + 21*254 + 98 = 70000. Negative input returns null.
     /// </summary>
-    public byte[] IntegerToByArrayParser(int a)
+    public byte[] IntegerToByteArrayParser(int a)
     {
         byte[] arr;
 
@@ -226,7 +226,7 @@ public class SaveManager : MonoBehaviour
 
         if (status == SavedGameRequestStatus.Success)
         {
-            desparseGoogleData(data);
+            ParseGoogleData(data);
             onLoadRequest.Invoke();
         }
         else

@@ -145,7 +145,7 @@ public class SpecialStar : GenerableObject
     {
         
         // Schedules all ten notes at random times within one second, so they play out of order.
-        for (float frameCount = _nSounds; frameCount > 0 ; frameCount --){
+        for (float soundsLeft = _nSounds; soundsLeft > 0 ; soundsLeft --){
 
             var randomTime = Random.Range(0f, _duration);
 

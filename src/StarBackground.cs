@@ -22,14 +22,14 @@ public class StarBackground : GenerableObject
     /// </summary>
     public override void Initialize()
     {
-        GameObject nullObj = GameObject.Find("Background");
+        GameObject background = GameObject.Find("Background");
         cordenateX = Random.Range(-27f, 24f);
         cordenateY = Random.Range(-6f, 22f);
         Vector3 hola = new Vector3(cordenateX, cordenateY, 19f);
         gameObject.transform.position = hola;
 
         gameObject.transform.localScale = new Vector3(numberScale, numberScale, numberScale);
-        gameObject.transform.parent = nullObj.transform;
+        gameObject.transform.parent = background.transform;
 
 
         gameObject.GetComponent<Animator>().enabled = false;

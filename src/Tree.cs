@@ -175,17 +175,17 @@ public class Tree : MonoBehaviour
     {
         timeMoveEnd = timeMoveEnd + Time.deltaTime;
         // The slide lasts 3 seconds; the rotation finishes in a quarter of that time because Lerp
-        // clamps result * 4 at 1.
-        float param = 3f;
-        float result = (timeMoveEnd / param);
+        // clamps progress * 4 at 1.
+        float slideTime = 3f;
+        float progress = (timeMoveEnd / slideTime);
 
-        transform.position = Vector3.Lerp(startPositionTree, positionEndTree, result);
-        transform.rotation = Quaternion.Lerp(rotationStartTree, rotationEndTree, result * 4);
-        mainCamera.transform.position = Vector3.Lerp(positionStartCamara, positionEndCamara, (result));
-        moon.transform.position = Vector3.Lerp(positionStartMoon, positionEndMoon, (result));
+        transform.position = Vector3.Lerp(startPositionTree, positionEndTree, progress);
+        transform.rotation = Quaternion.Lerp(rotationStartTree, rotationEndTree, progress * 4);
+        mainCamera.transform.position = Vector3.Lerp(positionStartCamara, positionEndCamara, (progress));
+        moon.transform.position = Vector3.Lerp(positionStartMoon, positionEndMoon, (progress));
         // Restores the kid's original parent and constraints that were saved in Awake before
         // handing control back to the game.
-        if (timeMoveEnd > param)
+        if (timeMoveEnd > slideTime)
         {
             gameObject.SetActive(false);
             moveObjectsToPlay = false;

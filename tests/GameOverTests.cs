@@ -199,10 +199,10 @@ public class GameOverTests : GameTest
     {
         Launch();
         SaveManager save = SaveManager.Instance;
-        Assert.Equal(new byte[] { 200 }, save.IntegerToByArrayParser(200));
-        Assert.Equal(new byte[] { 1, 46 }, save.IntegerToByArrayParser(300));
-        Assert.Equal(new byte[] { 1, 21, 150 }, save.IntegerToByArrayParser(70000));
-        Assert.Null(save.IntegerToByArrayParser(-1));
+        Assert.Equal(new byte[] { 200 }, save.IntegerToByteArrayParser(200));
+        Assert.Equal(new byte[] { 1, 46 }, save.IntegerToByteArrayParser(300));
+        Assert.Equal(new byte[] { 1, 21, 150 }, save.IntegerToByteArrayParser(70000));
+        Assert.Null(save.IntegerToByteArrayParser(-1));
         save.OnSavedGameDataRead(SavedGameRequestStatus.Success, new byte[] { 1, 46, 255, 5, 255, 1, 21, 150, 255, 9 });
         Assert.Equal(300, PlayerPrefs.GetInt("MinionBestScore"));
         Assert.Equal(5, PlayerPrefs.GetInt("BossBestScore"));
