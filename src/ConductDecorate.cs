@@ -20,7 +20,6 @@ public class ConductDecorate : GenerableObject
 
     public override void Initialize()
     {
-        Transform tranformDecorations = gameObject.transform;
         float hight = Random.Range(-1.3f, 3f);
         float rotaY = Random.Range(0f, 360f);
         float scaleFactor = Random.Range(0.85f, 1.15f);
@@ -38,7 +37,7 @@ public class ConductDecorate : GenerableObject
         gameObject.transform.position = new Vector3(9, -2, hight);
         gameObject.transform.rotation = decorateRota;
         gameObject.transform.localScale = new Vector3(scale, scale, scale);
-        tranformDecorations.parent = decorations.transform;
+        gameObject.transform.parent = decorations.transform;
     }
 
     void OnCollisionEnter(Collision collision)

@@ -417,7 +417,6 @@ public class Player : MonoBehaviour {
     /// </summary>
     public void WalkToSitPosition()
     {
-        Vector3 targetDir = (sitDownPosition.position - transform.position).normalized;
         // Pushes along the player's facing, which LookRotation turns toward the seat; force is
         // scaled by the frame time.
         GetComponent<Rigidbody>().AddForce(transform.forward * walkSpeed * Time.deltaTime, ForceMode.Acceleration);
@@ -439,12 +438,9 @@ public class Player : MonoBehaviour {
     /// </summary>
     public void WalkToMoon()
     {
-        Vector3 targetDir = (moon.transform.position - transform.position).normalized;
-        targetDir.y = 0;
-
         GetComponent<Rigidbody>().AddForce(transform.forward * walkSpeed * 2.5f * Time.deltaTime, ForceMode.Acceleration);
 
-        targetDir = (moon.transform.position - transform.position);
+        Vector3 targetDir = (moon.transform.position - transform.position);
         targetDir.y = 0;
 
         // Within about 1.41 units of the moon on the x/z plane, the player jumps up toward it.

@@ -25,8 +25,7 @@ public class StarBackground : GenerableObject
         GameObject background = GameObject.Find("Background");
         cordenateX = Random.Range(-27f, 24f);
         cordenateY = Random.Range(-6f, 22f);
-        Vector3 hola = new Vector3(cordenateX, cordenateY, 19f);
-        gameObject.transform.position = hola;
+        gameObject.transform.position = new Vector3(cordenateX, cordenateY, 19f);
 
         gameObject.transform.localScale = new Vector3(numberScale, numberScale, numberScale);
         gameObject.transform.parent = background.transform;
