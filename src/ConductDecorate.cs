@@ -20,7 +20,7 @@ public class ConductDecorate : GenerableObject
 
     public override void Initialize()
     {
-        float hight = Random.Range(-1.3f, 3f);
+        float positionZ = Random.Range(-1.3f, 3f);
         float rotaY = Random.Range(0f, 360f);
         float scaleFactor = Random.Range(0.85f, 1.15f);
         float scale = gameObject.transform.localScale.x * scaleFactor;
@@ -34,7 +34,7 @@ public class ConductDecorate : GenerableObject
         // OnCollisionEnter freezes it again on landing.
         GetComponent<FauxGravityBody>().enabled = true;
         gameObject.GetComponent<Rigidbody>().isKinematic = false;
-        gameObject.transform.position = new Vector3(9, -2, hight);
+        gameObject.transform.position = new Vector3(9, -2, positionZ);
         gameObject.transform.rotation = decorateRota;
         gameObject.transform.localScale = new Vector3(scale, scale, scale);
         gameObject.transform.parent = decorations.transform;

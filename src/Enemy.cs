@@ -180,15 +180,15 @@ public class Enemy : GenerableObject
 			Vector3 direction = moon.position - transform.position;
 			float speed = 1;
 			// This is the squared horizontal distance to the moon, not a true distance.
-			float distanceToGround = new Vector2(direction.x, direction.z).sqrMagnitude;
-			if (climbingOnEnemy && canClimb && distanceToGround <= distanceToBeginClimbing)
+			float sqrDistanceToMoon = new Vector2(direction.x, direction.z).sqrMagnitude;
+			if (climbingOnEnemy && canClimb && sqrDistanceToMoon <= distanceToBeginClimbing)
 			{
 				// This boost multiplies movementSpeed. At 0 it gives 20, at 1.5 it gives 15, and
 				// at the edge (3) it gives 10.
-				speed = Mathf.Lerp(maxBonusSpeed, maxBonusSpeed / 2, distanceToGround / distanceToBeginClimbing);
+				speed = Mathf.Lerp(maxBonusSpeed, maxBonusSpeed / 2, sqrDistanceToMoon / distanceToBeginClimbing);
 			}
 			Vector3 targetVelocity = direction.normalized * movementSpeed;
-			if (climbingOnEnemy && canClimb && distanceToGround <= distanceToBeginClimbing)
+			if (climbingOnEnemy && canClimb && sqrDistanceToMoon <= distanceToBeginClimbing)
 			{
 				targetVelocity *= speed;
 				targetVelocity.y = climbingSpeed;

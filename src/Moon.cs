@@ -258,8 +258,8 @@ public class Moon : MonoBehaviour
 
         // Life covered by each texture. With maxLife 100 and 4 textures that is 25, so 60 life
         // gives CeilToInt(2.4) = 3, and the index is 4 - 3 = 1.
-        var remainingLifePercentage = maxLife / moonTextures.Length;
-        var numberOfTextures = Mathf.CeilToInt(currentLife / remainingLifePercentage);
+        var lifePerTexture = maxLife / moonTextures.Length;
+        var numberOfTextures = Mathf.CeilToInt(currentLife / lifePerTexture);
 
         // Gives the texture index, growing as life drops. Full life gives 0 and no normal map is
         // used.
